@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Prime31;
-using RVO;
 
 
 //Store
