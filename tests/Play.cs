@@ -1,0 +1,46 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game the way the player does, from cleared prefs, objects and statics.</summary>
+static class Play
+{
+	public static void Launch(params (string key, object value)[] prefs)
+	{
+		Engine.Reset();
+		Cells.TargetValue = 20;
+		Cells.movesCount = Cells.movesForGameOver = 0;
+		GD.Mode = GD.GameMode.Mode20;
+		GD.IsPurchaseInProgress = false;
+		InputManager.IsResetting = InputManager.IsAnimatingBank = InputManager.PleaseWait = false;
+		CBManager.adCount = 0;
+		foreach ((string key, object value) in prefs)
+		{
+			if (value is int i) PlayerPrefs.SetInt(key, i);
+			else if (value is float f) PlayerPrefs.SetFloat(key, f);
+			else PlayerPrefs.SetString(key, (string)value);
+		}
+		Player.Start();
+		Player.Wait(2.5f);
+	}
+
+	/// <summary>A game of that mode, past the tutorial, on the saved board if one is given.</summary>
+	public static void Game(int mode = 20, string board = null, params (string key, object value)[] prefs)
+	{
+		Launch(prefs.Append(("TutCount", (object)1)).Concat(board == null ? new (string, object)[0] : new[] { ("Mode" + mode, (object)board) }).ToArray());
+		Player.Do("tap Mode" + mode + "Btn");
+		Player.Wait(1.5f);
+	}
+
+	public static Cells Cell(int index)
+	{
+		return PlayGround.INST.allCells[index];
+	}
+
+	public static bool Said(string text)
+	{
+		return Engine.Output.Any(line => line.Contains(text));
+	}
+}
