@@ -801,7 +801,7 @@ This constructors handles all the setting up of the cell by setting some members
 		// oldValue is written first so the next roll avoids it; the setter then updates the
 		// visuals, and for the bank it would also add score.
 		CellVal = oldValue;
-		collider.enabled = true;
+		if(collider != null) collider.enabled = true;
 	}
 
 	/*********
