@@ -39,8 +39,31 @@ static class Play
 		return PlayGround.INST.allCells[index];
 	}
 
+	public static void DoubleTap(string name)
+	{
+		Player.Do("tap " + name);
+		Player.Wait(0.2f);
+		Player.Do("tap " + name);
+	}
+
 	public static bool Said(string text)
 	{
 		return Engine.Output.Any(line => line.Contains(text));
+	}
+}
+
+static class Boards
+{
+	// Index = row * 3 + column, index 10 the bank. Row 0 holds three 4s, C_2_2 (index 8) a 40.
+	public const string Easy = "4,4,4,2,8,2,8,2,40,2,0,2,8,2,8,2,8,2,8,2,8";
+
+	// No two neighbours are equal and no tile reaches the target.
+	public const string Stuck = "2,4,2,4,2,4,2,4,2,4,0,4,2,4,2,4,2,4,2,4,2";
+
+	public static string WithTile(string board, int index, int value)
+	{
+		string[] values = board.Split(',');
+		values[index] = value.ToString();
+		return string.Join(",", values);
 	}
 }
