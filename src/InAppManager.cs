@@ -94,9 +94,9 @@ public class InAppManager : MonoBehaviour
         switch (data)
         {
             case "removeads.bank":
+                PlayerPrefs.SetInt("RemoveAds", 1);
                 if (!isRestore)
                 {
-                PlayerPrefs.SetInt("RemoveAds", 1);
                 EtceteraAndroid.showAlert("Purchase Successful", "Ads have been removed successfully", "OK");
                 }
                 
