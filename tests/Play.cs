@@ -9,6 +9,12 @@ static class Play
 {
 	public static void Launch(params (string key, object value)[] prefs)
 	{
+		Start(prefs);
+		Player.Wait(2.5f);
+	}
+
+	public static void Start(params (string key, object value)[] prefs)
+	{
 		Engine.Reset();
 		Cells.TargetValue = 20;
 		Cells.movesCount = Cells.movesForGameOver = 0;
@@ -23,7 +29,6 @@ static class Play
 			else PlayerPrefs.SetString(key, (string)value);
 		}
 		Player.Start();
-		Player.Wait(2.5f);
 	}
 
 	/// <summary>A game of that mode, past the tutorial, on the saved board if one is given.</summary>

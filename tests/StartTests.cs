@@ -6,7 +6,14 @@ public class StartTests
 	[Fact]
 	public void LaunchBlinksTheLogoThenOpensModeSelection()
 	{
-		Play.Launch();
+		Play.Start();
+		Material logo = GameObject.Find("Logo").renderer.material;
+		Player.Wait(0.3f);
+		float alpha = logo.color.a;
+		Player.Wait(0.6f);
+		Assert.NotEqual(alpha, logo.color.a);
+		Assert.Equal("Loading", Engine.Scene);
+		Player.Wait(1.2f);
 		Assert.Equal("ModeSelection", Engine.Scene);
 		Assert.True(Play.Said("Fuse: session"));
 		Assert.True(Play.Said("Fuse: event Game Launch"));

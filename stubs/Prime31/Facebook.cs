@@ -10,12 +10,6 @@ namespace Prime31
 {
 	public class P31Error
 	{
-		public string message;
-
-		public override string ToString()
-		{
-			return message;
-		}
 	}
 
 	public enum FacebookSessionDefaultAudience

@@ -139,11 +139,9 @@ namespace UnityEngine
 	{
 		public int maxParticles = 1000;
 		public float emissionRate = 10f;
-		internal int plays;
-
+		/// <summary>Nothing is drawn.</summary>
 		public void Play()
 		{
-			plays++;
 		}
 	}
 

@@ -53,11 +53,6 @@ namespace UnityEngine
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-		}
 	}
 
 	public struct Vector4
@@ -117,7 +112,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random source = new System.Random(0);
+		static System.Random source = new System.Random();
 
 		public static int seed
 		{
@@ -285,11 +280,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return values.ContainsKey(key);
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
 		}
 
 		/// <summary>Reads the prefs file (none: prefs in memory only).</summary>
