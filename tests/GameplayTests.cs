@@ -18,6 +18,8 @@ public class GameplayTests
 		Assert.Contains("Difficult", screen);
 		Assert.Contains("Mode20Btn", screen);
 		Assert.Contains("Mode30Btn", screen);
+		Assert.Same(PlayGround.INST.BankCellMat[2], PlayGround.INST.BankCellBg.renderer.material);
+		Assert.Equal(PlayGround.INST.BGColor[2], PlayGround.INST.mainCam.backgroundColor);
 	}
 
 	[Fact]
