@@ -119,10 +119,11 @@ public static class Player
 	public static string Screen()
 	{
 		char[][] grid = Enumerable.Range(0, Rows).Select(_ => new string(' ', Columns).ToCharArray()).ToArray();
+		Camera camera = Camera();
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>().OrderByDescending(t => t.transform.position.z))
 		{
 			Renderer r = t.renderer;
-			Vector3 p = Camera().WorldToScreenPoint(t.transform.position);
+			Vector3 p = camera.WorldToScreenPoint(t.transform.position);
 			if (t.text == string.Empty || (r != null && (!r.enabled || (r.material != null && r.material.color.a <= 0f))) || p.x < 0f || p.x > 640f || p.y < 0f || p.y > 960f)
 			{
 				continue;
