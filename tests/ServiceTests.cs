@@ -76,7 +76,7 @@ public class ServiceTests
 		Play.Game(20, Boards.Easy);
 		Player.Do("tap ShareBtn");
 		Assert.True(Play.Said("Facebook: log in with email"));
-		Assert.True(Play.Said("Facebook share: link=" + GD.APPITUNESURL + ", name=Bank 20, caption=Bank 20"));
+		Assert.True(Play.Said("Facebook share: link=" + GD.APPITUNESURL + ", name=" + GD.APPNAME + ", caption=" + GD.APPNAME));
 		Player.Do("press Post");
 		Assert.True(Play.Said("AsuccessTrue:True"));
 		Player.Do("tap ShareBtn");
