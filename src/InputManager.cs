@@ -549,6 +549,7 @@ public class InputManager : MonoBehaviour
 
 	#region Callback functions
 	private void OnEnable() {
+		INST = this;
 		EtceteraAndroidManager.alertButtonClickedEvent += HandleAlertButtonClicked;
 
 		EtceteraAndroidManager.askForReviewRemindMeLaterEvent += AskForReviewLater;
@@ -564,7 +565,7 @@ public class InputManager : MonoBehaviour
 		FacebookManager.shareDialogFailedEvent += ShareDialogFailedEvent;
 	}
 	private void OnDisable() {
-		// Clears the singleton when this object is disabled, so INST is null until Awake runs
+		// Clears the singleton when this object is disabled, so INST is null until OnEnable runs
 		// again.
 		INST = null;
 		EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlertButtonClicked;

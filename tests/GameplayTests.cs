@@ -26,6 +26,10 @@ public class GameplayTests
 	public void JoinMergesTheChainIntoItsLastTile()
 	{
 		Play.Game(20, Boards.Easy);
+		// The input manager keeps working after its object is switched off and on again.
+		GameObject input = InputManager.INST.gameObject;
+		input.SetActive(false);
+		input.SetActive(true);
 		Player.Press("C_0_0");
 		Player.Hold("C_0_1");
 		Player.Hold("C_0_2");
