@@ -223,7 +223,7 @@ public class AchievementsManager : MonoBehaviour
 		CBManager.FuseData.Clear();
 		CBManager.FuseData.Add(mode, achievement);
 		FuseAPI.RegisterEvent("Achievements", CBManager.FuseData);
-		// The table is not cleared here, so the second event carries both pairs.
+		CBManager.FuseData.Clear();
 		CBManager.FuseData.Add(achievement, mode);
 		FuseAPI.RegisterEvent("Achievements-Vice Versa", CBManager.FuseData);
 	}

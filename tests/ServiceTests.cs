@@ -169,7 +169,7 @@ public class ServiceTests
 		Player.Wait(1.5f);
 		Assert.Equal(new[] { 22531 }, Swarm.unlocked);
 		Assert.True(Play.Said("Fuse: event Achievements {Bank 20+=Bank 20}"));
-		Assert.True(Play.Said("Fuse: event Achievements-Vice Versa {Bank 20+=Bank 20, Bank 20=Bank 20+}"));
+		Assert.True(Play.Said("Fuse: event Achievements-Vice Versa {Bank 20=Bank 20+}"));
 		Assert.Contains("Wow! you have banked 20+", Player.Screen());
 		Assert.Equal(1, PlayerPrefs.GetInt("AccountOpened"));
 		Player.Wait(3f);
