@@ -519,6 +519,7 @@ This constructors handles all the setting up of the cell by setting some members
 		 
 		// set z as 1 to avoid unwanted overlap
 		pos.z = 1;
+		transform.position = pos;
 	}
 
 	public void ProcessTarget(bool isDoubleClick = false)
