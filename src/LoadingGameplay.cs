@@ -27,9 +27,10 @@ public class LoadingGameplay : MonoBehaviour
 		// At a rate of 2 per second, one fade from transparent to opaque takes about half a
 		// second.
 		this.alpha += Time.deltaTime * this.dir * 2f;
-		// Alpha can overshoot slightly past 0 or 1 for one frame before the direction flips.
+		// Alpha is held at 0 or 1 when it passes them, and the direction flips.
 		if (this.alpha > 1f || this.alpha < 0f)
 		{
+			this.alpha = Mathf.Clamp(this.alpha, 0f, 1f);
 			this.dir *= -1f;
 		}
 		this.white.a = this.alpha;
