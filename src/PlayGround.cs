@@ -628,7 +628,7 @@ public class PlayGround : MonoBehaviour {
 	
 	public void HideAllBubble()
 	{
-		for(int i = 0; i < 10 ; i++)
+		for(int i = 0; i < allCells.Count ; i++)
 		{
 			allCells[i].HideBubble();
 		}
