@@ -52,8 +52,8 @@ public class CBManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// The tutorial stays active until TutCount reaches 1, matching GD.TUTORIALLIMIT.
-		GD.tutorialMode = PlayerPrefs.GetInt("TutCount", 0) < 1;
+		// The tutorial stays active until TutCount reaches GD.TUTORIALLIMIT.
+		GD.tutorialMode = PlayerPrefs.GetInt("TutCount", 0) < GD.TUTORIALLIMIT;
 		// Players with a TutCount but no IsDownloaded flag are treated as existing installs, so no
 		// download event is sent for them.
 		if (PlayerPrefs.HasKey("TutCount"))
@@ -68,7 +68,7 @@ public class CBManager : MonoBehaviour
 		{
 			// Without a stored version, the app assumes the current one (8), so no update event
 			// fires.
-			this.version = 8f;
+			this.version = CBManager.APP_VERSION;
 		}
 	}
 
@@ -98,9 +98,9 @@ public class CBManager : MonoBehaviour
 		if (PlayerPrefs.GetInt("IsDownloaded", 0) == 0)
 		{
 			CBManager.FuseData.Remove("Version");
-			CBManager.FuseData.Add("Version", 8f);
+			CBManager.FuseData.Add("Version", CBManager.APP_VERSION);
 			FuseAPI.RegisterEvent("Game Download", CBManager.FuseData);
-			this.version = 8f;
+			this.version = CBManager.APP_VERSION;
 			PlayerPrefs.SetInt("IsDownloaded", 1);
 		}
 		FuseAPI.RegisterEvent("Game Launch", CBManager.FuseData);
@@ -110,7 +110,7 @@ public class CBManager : MonoBehaviour
 	{
 		// Runs only when the stored version is older than 8. For example, a stored 7 reports "v7 -
 		// v8" and then stores 8.
-		if (8f <= this.version)
+		if (CBManager.APP_VERSION <= this.version)
 		{
 			return;
 		}
@@ -120,16 +120,10 @@ public class CBManager : MonoBehaviour
 		CBManager.FuseData.Add("Language", Application.systemLanguage.ToString());
 		CBManager.FuseData.Add("Day", DateTime.Now.DayOfWeek.ToString());
 		CBManager.FuseData.Add("Update from", "v" + this.version);
-		CBManager.FuseData.Add("Update to", "v" + 8f);
-		CBManager.FuseData.Add("Update from - to", string.Concat(new object[]
-		{
-			"v",
-			this.version,
-			" - v",
-			8f
-		}));
+		CBManager.FuseData.Add("Update to", "v" + CBManager.APP_VERSION);
+		CBManager.FuseData.Add("Update from - to", "v" + this.version + " - v" + CBManager.APP_VERSION);
 		FuseAPI.RegisterEvent("Game Update", CBManager.FuseData);
-		PlayerPrefs.SetFloat("CurrentVersion", 8f);
+		PlayerPrefs.SetFloat("CurrentVersion", CBManager.APP_VERSION);
 	}
 
 	public static void ShowAds()
