@@ -388,35 +388,35 @@ This constructors handles all the setting up of the cell by setting some members
 		// Vector4 layout: x = min X, y = max Y, z = max X, w = min Y. ScrollAndRestrict clamps
 		// with exactly this order.
 		ScrollPlane = new Vector4(pos.x, pos.y, pos.x, pos.y);
-		_scrollPlane.z = pos.x + 2.25f;
+		_scrollPlane.z = pos.x + PlayGround.InterSpaceX;
 		if(row == 0)
 		{
-			_scrollPlane.w = pos.y - 1.55f;
+			_scrollPlane.w = pos.y - PlayGround.InterSpaceY;
 		}
 		else if(row == 6)
 		{
-			_scrollPlane.y = pos.y + 1.55f;
+			_scrollPlane.y = pos.y + PlayGround.InterSpaceY;
 			_scrollPlane.w = pos.y;
 		}
 		else
 		{
-			_scrollPlane.y = pos.y + 1.55f;
-			_scrollPlane.w = pos.y - 1.55f;
+			_scrollPlane.y = pos.y + PlayGround.InterSpaceY;
+			_scrollPlane.w = pos.y - PlayGround.InterSpaceY;
 		}
 
 		if(col == 0)
 		{
-			_scrollPlane.z = pos.x + 2.25f;
+			_scrollPlane.z = pos.x + PlayGround.InterSpaceX;
 		}
 		else if(col == 2)
 		{
-			_scrollPlane.x = pos.x - 2.25f;
+			_scrollPlane.x = pos.x - PlayGround.InterSpaceX;
 			_scrollPlane.z = pos.x;
 		}
 		else
 		{
-			_scrollPlane.x = pos.x - 2.25f;
-			_scrollPlane.z = pos.x + 2.25f;
+			_scrollPlane.x = pos.x - PlayGround.InterSpaceX;
+			_scrollPlane.z = pos.x + PlayGround.InterSpaceX;
 		}
 	}
 

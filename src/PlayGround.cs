@@ -89,7 +89,7 @@ public class PlayGround : MonoBehaviour {
 		TutStep = GD.tutorialMode ? -1 : -2;
 		// Cells slide to and from this point below the grid. With the constants it is x = -2.25 +
 		// 2.25 = 0 and y = 3.35 - 4.65 = -1.3.
-		Cells.HidePos = new Vector3(topStartXPos + InterSpaceX , topStartYPos - (4.6499996f), 0);
+		Cells.HidePos = new Vector3(topStartXPos + InterSpaceX , topStartYPos - InterSpaceY * 3, 0);
 		if(GD.tutorialMode)
 		{
 			if(Cells.TargetValue == 20)
