@@ -643,7 +643,7 @@ This constructors handles all the setting up of the cell by setting some members
 		}
 		else if(movesCount == 3 && PlayerPrefs.GetInt("TutStep", 0) < 6)
 		{
-			if(PlayerPrefs.GetInt("PlayCount") == 2 || PlayerPrefs.GetInt("TutStep", 0) == 5)
+			if(PlayerPrefs.GetInt("PlayCount") == GD.NumofGamesPlayed || PlayerPrefs.GetInt("TutStep", 0) == 5)
 			{
 				PlayerPrefs.SetInt("TutStep", 6);
 				InputManager.INST.changeModeHelp = true;
@@ -727,7 +727,7 @@ This constructors handles all the setting up of the cell by setting some members
 		}
 		else if(movesCount == 3 && PlayerPrefs.GetInt("TutStep", 0) < 6)
 		{
-			if(PlayerPrefs.GetInt("PlayCount") == 2 || PlayerPrefs.GetInt("TutStep", 0) == 5)
+			if(PlayerPrefs.GetInt("PlayCount") == GD.NumofGamesPlayed || PlayerPrefs.GetInt("TutStep", 0) == 5)
 			{
 				PlayerPrefs.SetInt("TutStep", 6);
 				InputManager.INST.changeModeHelp = true;
