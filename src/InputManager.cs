@@ -226,7 +226,7 @@ public class InputManager : MonoBehaviour
 		animateScore(val);
 		ScoreBlaster.renderer.material = PlayGround.INST.allCells[0].lineColor[(int)GD.Mode];
 		ScoreBlaster.maxParticles = 100 * intensity;
-		ScoreBlaster.emissionRate = (float)ScoreBlaster.maxParticles;
+		ScoreBlaster.emissionRate = ScoreBlaster.maxParticles;
 		if(!ModeChangeClicked){
 			ScoreBlaster.Play();
 		}

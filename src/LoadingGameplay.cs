@@ -17,7 +17,7 @@ public class LoadingGameplay : MonoBehaviour
 	/// </summary>
 	private IEnumerator LoadGamePlay()
 	{
-		yield return new WaitForSeconds((float)UnityEngine.Random.Range(1, 3));
+		yield return new WaitForSeconds(UnityEngine.Random.Range(1, 3));
 		Application.LoadLevel("ModeSelection");
 		yield break;
 	}
