@@ -173,10 +173,7 @@ public class AchievementsManager : MonoBehaviour
 			this.ReportAchievement(data.AndroidID);
 			// The mode-20 ids above contain only one dot, so they fall back to "Bank 20". Any
 			// unrecognised third segment is passed on unchanged.
-			string[] modes = iOSID.Split(new char[]
-			{
-				'.'
-			});
+			string[] modes = iOSID.Split('.');
 			string mode = string.Empty;
 			if (modes.Length > 2)
 			{
@@ -243,26 +240,10 @@ public class AchievementsManager : MonoBehaviour
 		this.AchievementMsg.text = this.msg;
 		// The banner slides in to y 0 over 0.5 s, holds about 2 s after arriving, then slides back
 		// out to y 5.
-		iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"y",
-			0,
-			"time",
-			0.5f,
-			"easeType",
-			iTween.EaseType.easeInOutCubic
-		}));
+		iTween.MoveTo(base.gameObject, iTween.Hash("y", 0, "time", 0.5f, "easeType", iTween.EaseType.easeInOutCubic));
 		yield return new WaitForSeconds(0.5f);
 		yield return new WaitForSeconds(2f);
-		iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"y",
-			5,
-			"time",
-			0.5f,
-			"easeType",
-			iTween.EaseType.easeInOutCubic
-		}));
+		iTween.MoveTo(base.gameObject, iTween.Hash("y", 5, "time", 0.5f, "easeType", iTween.EaseType.easeInOutCubic));
 		yield break;
 	}
 
