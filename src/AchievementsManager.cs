@@ -195,8 +195,6 @@ public class AchievementsManager : MonoBehaviour
 				mode = "Bank 40";
 				break;
 			}
-			// The display mode name becomes the first argument and the analytics name the second,
-			// which the callee receives as achievement and mode.
 			this.ReportAchievementFusebox(mode, data.NameForAnalytics);
 			// The achievement is shown and reported before it is persisted. It is marked achieved
 			// only here, after every report.
@@ -213,15 +211,15 @@ public class AchievementsManager : MonoBehaviour
 		SwarmAchievement.unlockAchievement(achievementID);
 	}
 
-	private void ReportAchievementFusebox(string achievement, string mode)
+	private void ReportAchievementFusebox(string mode, string achievement)
 	{
 		// FuseData is a shared static table; it is cleared so no keys are left over from earlier
 		// events.
 		CBManager.FuseData.Clear();
-		CBManager.FuseData.Add(mode, achievement);
+		CBManager.FuseData.Add(achievement, mode);
 		FuseAPI.RegisterEvent("Achievements", CBManager.FuseData);
 		CBManager.FuseData.Clear();
-		CBManager.FuseData.Add(achievement, mode);
+		CBManager.FuseData.Add(mode, achievement);
 		FuseAPI.RegisterEvent("Achievements-Vice Versa", CBManager.FuseData);
 	}
 
