@@ -705,11 +705,11 @@ public class InputManager : MonoBehaviour
 	/// A share counts as posted only when the completion gesture is "post" and the did-complete
 	/// flag contains "true".
 	/// </summary>
-	private void ShareDialogSucceededEvent(Dictionary<string, object> error) {
+	private void ShareDialogSucceededEvent(Dictionary<string, object> result) {
 		
 		msg = "";
 		Asuccess = false; Bsuccess = false;
-		foreach(var data in error) {
+		foreach(var data in result) {
 			if (data.Key == "com.facebook.platform.extra.COMPLETION_GESTURE" && data.Value.ToString().Trim().ToLower() == "post") {
 				Asuccess = true;
 			} 
@@ -723,7 +723,7 @@ public class InputManager : MonoBehaviour
 		}
 		else{msg = "Failed to post";}
 
-		Utils.logObject(error);
+		Utils.logObject(result);
 	}
 	
 	private void ShareDialogFailedEvent(P31Error error) {
